@@ -1,0 +1,33 @@
+// Stand-in for NGUI, the interface kit, which can't be had here: the members that the game and the host
+// call. NGUI delivers a click to an object as the message OnClick.
+using UnityEngine;
+
+public class UIEventListener : MonoBehaviour
+{
+	public delegate void VoidDelegate(GameObject go);
+
+	public VoidDelegate onClick;
+
+	void OnClick() { if (onClick != null) onClick(gameObject); }
+
+	public static UIEventListener Get(GameObject go)
+	{
+		return go.GetComponent<UIEventListener>() ?? go.AddComponent<UIEventListener>();
+	}
+}
+
+public class UILabel : MonoBehaviour
+{
+	public string text;
+}
+
+public class UITexture : MonoBehaviour
+{
+	public Texture mainTexture;
+}
+
+public class UICamera : MonoBehaviour
+{
+	/// <summary>Set by the host: where the touch is, in screen pixels.</summary>
+	public static Vector2 lastTouchPosition;
+}
