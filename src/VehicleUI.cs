@@ -126,6 +126,7 @@ public class VehicleUI : MonoBehaviour
 		UIEventListener.Get(moreGameBtn).onClick += OnBtnClick;
 		UIEventListener.Get(sndOnBtn).onClick += OnBtnClick;
 		UIEventListener.Get(sndOffBtn).onClick += OnBtnClick;
+		UIEventListener.Get(closeBtn).onClick += OnBtnClick;
 		if(PlayerPrefs.GetInt("music")==0)
 		{
 			music.GetComponent<AudioSource>().enabled=false;
