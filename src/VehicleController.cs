@@ -264,6 +264,11 @@ public  float MapK(float x, float y, float z, float i,float j)
         {
             localPostrr = wheelRR.transform.position - wheelRR.transform.up * wheelRR.suspensionDistance;
         }
+
+        wheelFLTrans.position = localPostWl;
+        wheelFRTrans.position = localPostfr;
+        wheelRLTrans.position = localPostrl;
+        wheelRRTrans.position = localPostrr;
     }
 
     void Update()

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -49,5 +50,38 @@ public class GameTests
 		Assert.Equal("gameScene", Application.loadedLevelName);
 		Assert.Equal("149", Label("timer"));
 		Assert.Contains("label timer: 149", output.ToString());
+	}
+
+	static VehicleController Car() { return Find("car").GetComponent<VehicleController>(); }
+
+	[Fact]
+	public void SteeringWheelTurnsTheFrontWheelsAndSpringsBack()
+	{
+		Launch("gameScene", "wait 0.1", "press steer -300 -100", "drag -200 -200", "wait 0.02");
+		Assert.Equal(-90, Find("steer").transform.rotation.eulerAngles.z);
+		Assert.Equal(90f / 500 * 15, Car().wheelFL.steerAngle, 3);
+
+		for (int step = 1; step <= 72; step++)
+		{
+			double turn = (90 + 10 * step) * Math.PI / 180;
+			Do(FormattableString.Invariant($"drag {-300 + 100 * Math.Sin(turn)} {-200 + 100 * Math.Cos(turn)}"));
+		}
+		Do("wait 0.02");
+		Assert.Equal(-500, Find("steer").transform.rotation.eulerAngles.z);
+		Assert.Equal(15, Car().wheelFR.steerAngle, 3);
+
+		Do("release steer", "wait 1");
+		Assert.Equal(0, Find("steer").transform.rotation.eulerAngles.z);
+		Assert.Equal(0, Car().wheelFL.steerAngle);
+	}
+
+	[Fact]
+	public void WheelModelsSitOnTheirSuspension()
+	{
+		Launch("gameScene", "wait 0.02");
+		Car().wheelRR.transform.localPosition = new Vector3(0.8f, 2, -1.3f);
+		Do("wait 0.02");
+		Assert.Equal(0.4f, Car().wheelFLTrans.position.y, 3);
+		Assert.Equal(1.8f, Car().wheelRRTrans.position.y, 3);
 	}
 }
