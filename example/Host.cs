@@ -202,6 +202,8 @@ public class Host
 		ui.sndOnBtn = Make("sndOn");
 		ui.sndOffBtn = Make("sndOff");
 		ui.topLeftMoreGame = Make("moregame");
+		ui.acciBtn = Make("acciBtn");
+		ui.brkBtn = Make("brkBtn");
 		ui.timerTxt = Add<UILabel>("timer").gameObject;
 		ui.lvlTxt = Add<UILabel>("level");
 		ui.rightPivat = Make("rightPivot").transform;

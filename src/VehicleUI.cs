@@ -6,6 +6,7 @@ public class VehicleUI : MonoBehaviour
 {
 	public GameObject currentvehicle;
 	public GameObject gearBtn, front, backBtn, playBtn, pauseBtn, camChangeBtn, pauseCollider, timerTxt;
+	public GameObject acciBtn, brkBtn;
 	RaycastHit hit = new RaycastHit();
 	public Camera MainCamera;
 	VehicleController vhCtr;
@@ -127,6 +128,8 @@ public class VehicleUI : MonoBehaviour
 		UIEventListener.Get(sndOnBtn).onClick += OnBtnClick;
 		UIEventListener.Get(sndOffBtn).onClick += OnBtnClick;
 		UIEventListener.Get(closeBtn).onClick += OnBtnClick;
+		UIEventListener.Get(acciBtn).onPress += OnBtnPress;
+		UIEventListener.Get(brkBtn).onPress += OnBtnPress;
 		if(PlayerPrefs.GetInt("music")==0)
 		{
 			music.GetComponent<AudioSource>().enabled=false;
@@ -292,6 +295,22 @@ public class VehicleUI : MonoBehaviour
 				timeOutSnd.GetComponent<AudioSource>().enabled=true;
 				levelUpSnd.GetComponent<AudioSource>().enabled=true;
 				gameFinishSnd.GetComponent<AudioSource>().enabled=true;
+				break;
+		}
+	}
+
+	/// <summary>
+	/// The pedals: the accelerator drives while held, the brake brakes while held.
+	/// </summary>
+	void OnBtnPress(GameObject obj, bool isPressed)
+	{
+		switch (obj.gameObject.name)
+		{
+			case "acciBtn":
+				vhCtr.updateVert(isPressed ? 1 : 0);
+				break;
+			case "brkBtn":
+				vhCtr.updateBrake(isPressed ? 0 : 1);
 				break;
 		}
 	}

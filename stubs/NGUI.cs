@@ -1,14 +1,17 @@
 // Stand-in for NGUI, the interface kit, which can't be had here: the members that the game and the host
-// call. NGUI delivers a click to an object as the message OnClick.
+// call. NGUI delivers a click or a touch to an object as the messages OnClick and OnPress.
 using UnityEngine;
 
 public class UIEventListener : MonoBehaviour
 {
 	public delegate void VoidDelegate(GameObject go);
+	public delegate void BoolDelegate(GameObject go, bool state);
 
 	public VoidDelegate onClick;
+	public BoolDelegate onPress;
 
 	void OnClick() { if (onClick != null) onClick(gameObject); }
+	void OnPress(bool isPressed) { if (onPress != null) onPress(gameObject, isPressed); }
 
 	public static UIEventListener Get(GameObject go)
 	{

@@ -84,4 +84,22 @@ public class GameTests
 		Assert.Equal(0.4f, Car().wheelFLTrans.position.y, 3);
 		Assert.Equal(1.8f, Car().wheelRRTrans.position.y, 3);
 	}
+
+	[Fact]
+	public void PedalsDriveAndBrakeTheCar()
+	{
+		Launch("gameScene", "pref snd 1", "wait 0.1", "press acciBtn 0 0", "wait 0.02");
+		Assert.Equal(Car().maxTorque, Car().wheelRL.motorTorque);
+		Do("release acciBtn", "wait 0.02");
+		Assert.Equal(0, Car().wheelRR.motorTorque);
+
+		Do("click garebase", "press acciBtn 0 0", "wait 0.02");
+		Assert.Equal(-Car().maxTorque, Car().wheelRR.motorTorque);
+		Do("release acciBtn", "click garebase", "rpm 500", "wait 0.02", "press brkBtn 0 0", "wait 0.02");
+		Assert.Equal(50 + 72, Car().wheelRL.brakeTorque);
+		Assert.True(Find("breaksnd").GetComponent<AudioSource>().isPlaying);
+
+		Do("release brkBtn", "rpm 1500", "press acciBtn 0 0", "wait 0.02");
+		Assert.Equal(0, Car().wheelRL.motorTorque);
+	}
 }
