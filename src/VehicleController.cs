@@ -33,9 +33,26 @@ public class VehicleController : MonoBehaviour
         Debug.Log("OnCollisionEnter"+col.gameObject.name);
         if (col.gameObject.tag == "block")
         {
+            soundAcc.GetComponent<AudioSource>().enabled=false;
+            breaksnd.GetComponent<AudioSource>().enabled=false;
+            engineSnd.GetComponent<AudioSource>().enabled=false;
+            crashSnd.Play();
+            rigidbody.isKinematic = true;
+            GameConstant.gameFinish = true;
+            GameConstant.finishType=1;
+            scrPanel.SetActive(true);
+            crashScr.SetActive(true);
         }
     }
 
+
+    void OnTriggerEnter(Collider col)
+    {
+        if (col.gameObject.name == "park")
+        {
+            GameConstant.winner = true;
+        }
+    }
 
     void OnTriggerExit(Collider col)
     {

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -101,5 +102,59 @@ public class GameTests
 
 		Do("release brkBtn", "rpm 1500", "press acciBtn 0 0", "wait 0.02");
 		Assert.Equal(0, Car().wheelRL.motorTorque);
+	}
+
+	[Fact]
+	public void RunningIntoABlockCrashes()
+	{
+		Launch("gameScene", "wait 0.1", "hit ground", "wait 0.02");
+		Assert.Null(Find("scorePanel"));
+		Assert.Equal(0, GameConstant.finishType);
+
+		Do("hit block", "wait 3");
+		Assert.NotNull(Find("scorePanel/crashScr"));
+		Assert.True(Find("car").rigidbody.isKinematic);
+		Assert.Equal(1, GameConstant.finishType);
+		Assert.Equal("149", Label("timer"));
+	}
+
+	[Fact]
+	public void EnteringTheParkWinsTheLevel()
+	{
+		Launch("gameScene", "pref snd 1", "pref level 1", "wait 0.1", "enter park", "wait 0.02");
+		Assert.NotNull(Find("scorePanel/winnerScr"));
+		Assert.NotNull(Find("nextBtn"));
+		Assert.True(Find("car").rigidbody.isKinematic);
+		Assert.Equal("3||||||||", PlayerPrefs.GetString("starData"));
+		Assert.Equal(2, PlayerPrefs.GetInt("level"));
+		Assert.Equal(2, GameConstant.levelNo);
+
+		Launch("gameScene", "pref snd 1", "pref level 5");
+		GameConstant.levelNo = 2;
+		Do("wait 0.1", "enter park", "wait 0.02");
+		Assert.Equal(5, PlayerPrefs.GetInt("level"));
+
+		Launch("gameScene", "pref snd 1", "pref level 9");
+		GameConstant.levelNo = 9;
+		Do("wait 0.1", "enter park", "wait 0.02");
+		Assert.True(Find("gameFinishSnd").GetComponent<AudioSource>().isPlaying);
+		Assert.Equal(1, GameConstant.levelNo);
+		Assert.Null(Find("nextBtn"));
+	}
+
+	[Fact]
+	public void StarsFollowTheSecondsLeft()
+	{
+		Launch("gameScene", "pref snd 1");
+		GameConstant.levelNo = 2;
+		Do("wait 0.1");
+		VehicleUI ui = Find("ui").GetComponent<VehicleUI>();
+		// Level 2 has 140 s; 140 / 3 is 46 in integer division, the band's width.
+		foreach ((int left, string stars) in new[] { (46, "1"), (47, "2"), (92, "2"), (93, "3") })
+		{
+			PlayerPrefs.SetString("starData", "1|1|1|1|1|1|1|1|1");
+			typeof(VehicleUI).GetMethod("postStarData", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(ui, new object[] { left });
+			Assert.Equal("1|" + stars + "|1|1|1|1|1|1|1", PlayerPrefs.GetString("starData"));
+		}
 	}
 }
