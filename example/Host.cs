@@ -24,7 +24,9 @@ public class Host
 		this.output = output;
 		Engine.report = line => output.WriteLine("  " + line);
 		Engine.buildScene = Build;
+		// The loading page's ten steps all show before the game scene is loaded.
 		Engine.loadTime = 11;
+		// A new launch of the app plays from level 1.
 		GameConstant.levelNo = 1;
 		Engine.Launch(firstScene);
 	}

@@ -50,7 +50,6 @@ public class GameTests
 	{
 		Launch("splash", "wait 1", "click iagree", "wait 3", "wait 11", "wait 0.1");
 		Assert.Equal("gameScene", Application.loadedLevelName);
-		Assert.Equal("149", Label("timer"));
 		Assert.Contains("label timer: 149", output.ToString());
 	}
 
@@ -170,7 +169,7 @@ public class GameTests
 
 		Launch("splash", "pref terms 1", "wait 0.1");
 		Assert.Null(Find("terms"));
-		Assert.Equal(4, PlayerPrefs.GetInt("level") + PlayerPrefs.GetInt("snd") + PlayerPrefs.GetInt("music") + PlayerPrefs.GetInt("vib"));
+		Assert.All(new[] { "level", "snd", "music", "vib" }, key => Assert.Equal(1, PlayerPrefs.GetInt(key)));
 		Do("wait 4.8");
 		Assert.Equal("splash", Application.loadedLevelName);
 		Do("wait 0.2");
