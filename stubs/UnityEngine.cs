@@ -150,7 +150,7 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
-		public float mass = 1;
+		public float mass;
 		public Vector3 centerOfMass;
 		public bool isKinematic;
 	}
@@ -160,7 +160,7 @@ namespace UnityEngine
 	/// <summary>Plain values: nothing simulates the wheel, and the host sets rpm.</summary>
 	public class WheelCollider : Collider
 	{
-		public float radius = 0.5f, suspensionDistance = 0.1f, steerAngle, motorTorque, brakeTorque, rpm;
+		public float radius, suspensionDistance, steerAngle, motorTorque, brakeTorque, rpm;
 	}
 
 	public class Collision
