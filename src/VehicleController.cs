@@ -204,9 +204,9 @@ public  float MapK(float x, float y, float z, float i,float j)
     public void updateBrake(int status){
         brkSt = status;
         if(status == 0){
-             // Brake force grows with speed; at speed 40 with moveDic 1 this sets 90.
-             wheelRR.brakeTorque = 50f+currentSpeed*(GameConstant.moveDic);
-            wheelRL.brakeTorque = 50f+currentSpeed*(GameConstant.moveDic);
+             // Brake force grows with speed either way; at speed 40 or -40 this sets 90.
+             wheelRR.brakeTorque = 50f+Mathf.Abs(currentSpeed);
+            wheelRL.brakeTorque = 50f+Mathf.Abs(currentSpeed);
         }else{
             breaksnd.GetComponent<AudioSource>().Pause();         
         }

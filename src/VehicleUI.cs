@@ -331,7 +331,7 @@ public class VehicleUI : MonoBehaviour
 			GameConstant.wl1 = false;
 			GameConstant.wl2 = false;
 			GameConstant.wl3 = false;
-				GameConstant.wl3 = false;
+				GameConstant.wl4 = false;
 			// baseTime at this point is the seconds still on the countdown.
 			postStarData(baseTime);
 			popUpLvlTxt.text="Level "+GameConstant.levelNo;

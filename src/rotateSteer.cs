@@ -103,7 +103,6 @@ public class rotateSteer : MonoBehaviour
 		if (!Mathf.Approximately(0, wheelAngle))
 		{
 			log("Resetting wheel angle: " + wheelAngle);
-			doSteeringWidgetRotation();
 			// With the default 1000 degrees per second at 60 fps, the wheel moves about 16.7
 			// degrees per frame, so it returns from 500 in about half a second.
 			float speedAdjusted = speedRotateBack * Time.deltaTime;
@@ -123,6 +122,7 @@ public class rotateSteer : MonoBehaviour
 			{
 				wheelAngle += speedAdjusted;
 			}
+			doSteeringWidgetRotation();
 			vhCont.updateSteerWheel(wheelAngleScaledToOne);;
 		}
 		else
