@@ -123,7 +123,7 @@ public class rotateSteer : MonoBehaviour
 				wheelAngle += speedAdjusted;
 			}
 			doSteeringWidgetRotation();
-			vhCont.updateSteerWheel(wheelAngleScaledToOne);;
+			vhCont.updateSteerWheel(wheelAngleScaledToOne);
 		}
 		else
 		{
