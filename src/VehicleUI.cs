@@ -382,7 +382,7 @@ public class VehicleUI : MonoBehaviour
 					soundAcc.GetComponent<AudioSource>().enabled=false;
 					breaksnd.GetComponent<AudioSource>().enabled=false;
 					engineSnd.GetComponent<AudioSource>().enabled=false;
-				timeOutSnd.GetComponent<AudioSource>().audio.Play();
+				timeOutSnd.GetComponent<AudioSource>().Play();
 				currentvehicle.rigidbody.isKinematic = true;
 				GameConstant.gameFinish = true;
 				GameConstant.finishType=3;
