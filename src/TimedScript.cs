@@ -48,7 +48,7 @@ public class TimedScript : MonoBehaviour
 
     void OnBtnClick(GameObject obj)
     {
-        switch (obj.gameObject.name)
+        switch (obj.name)
         {
              case "iagree":
              PlayerPrefs.SetInt("terms", 1);

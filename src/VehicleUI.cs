@@ -175,7 +175,7 @@ public class VehicleUI : MonoBehaviour
 		// The rear camera is the initial view; the camera button then toggles between exactly
 		// these two.
 		secondCam.SetActive(false);
-		vhCtr = currentvehicle.gameObject.GetComponent<VehicleController>();
+		vhCtr = currentvehicle.GetComponent<VehicleController>();
 		// Level n gets 150 - 10*(n-1) seconds, for example 70 on level 9. This must stay equal to
 		// the formula in postStarData or star bands shift.
 		baseTime = baseTime - ((GameConstant.levelNo - 1) * 10);
@@ -183,7 +183,7 @@ public class VehicleUI : MonoBehaviour
 		// levelNo is 1-based and must be within obsArr, because only that level's obstacle set is
 		// activated.
 		obsArr[GameConstant.levelNo-1].SetActive(true);
-		GameObject obj = GameObject.Find(obsArr[GameConstant.levelNo-1].gameObject.name + "/park");
+		GameObject obj = GameObject.Find(obsArr[GameConstant.levelNo-1].name + "/park");
 		
 		lvlTxt.text = "Level  " + GameConstant.levelNo.ToString();
 		StartCoroutine("timeIEnum");
@@ -197,10 +197,10 @@ public class VehicleUI : MonoBehaviour
 
 	void OnBtnClick(GameObject obj)
 	{
-		Debug.Log(obj.gameObject.name);
+		Debug.Log(obj.name);
 		// Dispatches on the GameObject name, so renaming a button in the scene silently breaks its
 		// handler.
-		switch (obj.gameObject.name)
+		switch (obj.name)
 		{
 				
 			case "moregame":
@@ -304,7 +304,7 @@ public class VehicleUI : MonoBehaviour
 	/// </summary>
 	void OnBtnPress(GameObject obj, bool isPressed)
 	{
-		switch (obj.gameObject.name)
+		switch (obj.name)
 		{
 			case "acciBtn":
 				vhCtr.updateVert(isPressed ? 1 : 0);
