@@ -141,10 +141,7 @@ public class VehicleController : MonoBehaviour
 /// </summary>
 public  float MapK(float x, float y, float z, float i,float j)
 	{
-	    float j_sub_i_div_y_sub_x = (j - i) / (y - x);
-	    float z_sub_x_mult_last = (z - x) * j_sub_i_div_y_sub_x;
-	    float z_imap = z_sub_x_mult_last + i;
-	    return z_imap;
+	    return (z - x) * ((j - i) / (y - x)) + i;
 	}
 
 
