@@ -15,7 +15,7 @@ public class loadingScript1 : MonoBehaviour
 
 	int curTime;
 	AsyncOperation async;
-	int dh;
+	int step;
 	int oh=1;
 	int time;
 	float check;
@@ -23,13 +23,13 @@ public class loadingScript1 : MonoBehaviour
 	int ch=5;
 	void Start () 
 	{
-		dh=0;
+		step=0;
 		showAdStil=false;
 		perLabel.text = "00%";
 		ProgressTexture.mainTexture = perText[0];
 		oh=1;
 		async = Application.LoadLevelAsync("gameScene");
-		// LoadingText runs every second. After ten calls dh stays at 10 and further calls do
+		// LoadingText runs every second. After ten calls step stays at 10 and further calls do
 		// nothing.
 		InvokeRepeating("LoadingText",1f,1f);
 	}
@@ -37,65 +37,65 @@ public class loadingScript1 : MonoBehaviour
 	private static bool created = false;
 	void LoadingText()
 	{
-		if (dh >= 0 && dh < 1)
+		if (step >= 0 && step < 1)
 		{
 			perLabel.text = "10%";
 			ProgressTexture.mainTexture = perText[0];
-			dh++;
+			step++;
 		}
-		else if (dh >= 1 && dh < 2)
+		else if (step >= 1 && step < 2)
 		{
 			perLabel.text = "20%";
 			ProgressTexture.mainTexture = perText[1];
-			dh++;
+			step++;
 		}
-		else if (dh >= 2 && dh < 3)
+		else if (step >= 2 && step < 3)
 		{
 			perLabel.text = "30%";
 			ProgressTexture.mainTexture = perText[2];
-			dh++;
+			step++;
 		}
-		else if (dh >= 3 && dh < 4)
+		else if (step >= 3 && step < 4)
 		{
 			perLabel.text = "40%";
 			ProgressTexture.mainTexture = perText[3];
-			dh++;
+			step++;
 		}
-		else if (dh >= 4 && dh < 5)
+		else if (step >= 4 && step < 5)
 		{
 			perLabel.text = "50%";
 			ProgressTexture.mainTexture = perText[4];
-			dh++;
+			step++;
 		}
-		else if (dh >= 5 && dh < 6)
+		else if (step >= 5 && step < 6)
 		{
 			perLabel.text = "60%";
 			ProgressTexture.mainTexture = perText[5];
-			dh++;
+			step++;
 		}
-		else if (dh >= 6 && dh < 7)
+		else if (step >= 6 && step < 7)
 		{
 			perLabel.text = "70%";
 			ProgressTexture.mainTexture = perText[6];
-			dh++;
+			step++;
 		}
-		else if (dh >= 7 && dh < 8)
+		else if (step >= 7 && step < 8)
 		{
 			perLabel.text = "80%";
 			ProgressTexture.mainTexture = perText[7];
-			dh++;
+			step++;
 		}
-		else if (dh >= 8 && dh < 9)
+		else if (step >= 8 && step < 9)
 		{
 			perLabel.text = "90%";
 			ProgressTexture.mainTexture = perText[8];
-			dh++;
+			step++;
 		}
-		else if(dh >= 9 && dh < 10)
+		else if(step >= 9 && step < 10)
 		{
 			perLabel.text = "100%";
 			ProgressTexture.mainTexture = perText[9];
-			dh++;
+			step++;
 		}
 		else
 		{
