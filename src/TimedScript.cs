@@ -8,7 +8,7 @@ public class TimedScript : MonoBehaviour
     public GameObject link;
     public GameObject terms;
 
-    private int gameNr = 1;
+    private int termsAgreed = 1;
     private bool doaSplash;
 
 
@@ -17,9 +17,9 @@ public class TimedScript : MonoBehaviour
     {
         // PlayerPrefs.GetInt returns 0 for a missing key, so the terms stay up until "iagree" has
         // been pressed once; any nonzero value skips them.
-        gameNr = PlayerPrefs.GetInt("terms");
-        if(gameNr==0){
-            print(gameNr);
+        termsAgreed = PlayerPrefs.GetInt("terms");
+        if(termsAgreed==0){
+            print(termsAgreed);
             doaSplash = false;
             UIEventListener.Get(iagree).onClick+=OnBtnClick;
             UIEventListener.Get(link).onClick+=OnBtnClick;
